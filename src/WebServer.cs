@@ -33,7 +33,13 @@ namespace InGameCam {
 
         private void onReceiveConnection(IAsyncResult result) {
             WebServer svr = (WebServer) result.AsyncState;
-            HttpListenerContext context = svr.m_Server.EndGetContext(result);
+            HttpListenerContext context;
+            try {
+                context = svr.m_Server.EndGetContext(result);
+            } catch (Exception e) {
+                Debug.WriteLine(e.Message);
+                return;
+            }
             HttpListenerResponse response = context.Response;
             Stream output = response.OutputStream;
             try {
@@ -42,8 +48,13 @@ namespace InGameCam {
                 output.Close();
             } catch (Exception e) {
                 Debug.WriteLine(e.Message);
+                response.Abort();
             }
-            svr.m_Server.BeginGetContext(new AsyncCallback(onReceiveConnection), this);
+            try {
+                svr.m_Server.BeginGetContext(new AsyncCallback(onReceiveConnection), this);
+            } catch (ObjectDisposedException e) {
+                Debug.WriteLine(e.Message);
+            }
         }
 
         private HttpListener m_Server;
